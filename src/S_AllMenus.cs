@@ -295,7 +295,7 @@ public class S_AllMenus : MonoBehaviour
 		{
 			if (GUILayout.Button("PLAY", StyleMainBtns, GUILayout.Width((float)background.width * S_Config.scalePercent), GUILayout.Height((float)background.height * S_Config.scalePercent)))
 			{
-				currentGUIMethod = LevelSelection;
+				currentGUIMethod = b_displayStageSelectionPage ? StageSelection : LevelSelection;
 			}
 		}
 		else
@@ -385,6 +385,8 @@ public class S_AllMenus : MonoBehaviour
 				{
 					b_displayStageSelectionPage = false;
 					S_Config.currentStage = i;
+					LevelSetup();
+					currentGUIMethod = LevelSelection;
 				}
 			}
 			else
@@ -399,6 +401,17 @@ public class S_AllMenus : MonoBehaviour
 		GUILayout.EndHorizontal();
 		GUILayout.EndVertical();
 		GUILayout.EndArea();
+	}
+
+	// Sets up the current stage's open levels and scores, as Awake and Start do.
+	private void LevelSetup()
+	{
+		S_Config.PlayerPrefSetup("Level" + S_Config.currentStage);
+		S_Config.currentLevel = PlayerPrefs.GetInt(S_Config.gameName + "currentLevel" + S_Config.currentStage);
+		a_levelsAndScores = new int[S_Config.levelAmt][];
+		l_openLevels.Clear();
+		sa_openLevels = PlayerPrefs.GetString(S_Config.gameName + "OpenLevel" + S_Config.currentStage + "s").Split('|');
+		ScoreSetup("Level" + S_Config.currentStage);
 	}
 
 	private void LevelSelection()
@@ -535,6 +548,7 @@ public class S_AllMenus : MonoBehaviour
 			}
 			else
 			{
+				S_WaitForLevelToLoad.levelToLoad = S_Config.currentStage + "level" + S_Config.currentLevel;
 				Application.LoadLevel("LoadingScene");
 			}
 		}
@@ -580,7 +594,7 @@ public class S_AllMenus : MonoBehaviour
 				{
 					// When the has-key check fails, the score and time keys are written as 0 and
 					// the row is left all zeros, so its first slot is 0 and not i.
-					if (!PlayerPrefs.HasKey(S_Config.gameName + "Open" + scoreType + "s" + i))
+					if (!PlayerPrefs.HasKey(S_Config.gameName + "Open" + scoreType + "sScore" + i))
 					{
 						PlayerPrefs.SetInt(S_Config.gameName + "Open" + scoreType + "sScore" + i, 0);
 						PlayerPrefs.SetInt(S_Config.gameName + "Open" + scoreType + "sTime" + i, 0);
@@ -685,6 +699,11 @@ public class S_AllMenus : MonoBehaviour
 
 	private bool TestInsideScrollDimensions()
 	{
+		Vector2 pos = Input.touches[0].position;
+		if (pos.x > beginAreaX && pos.x < beginAreaX + scrollW && pos.y > beginAreaY && pos.y < beginAreaY + scrollH)
+		{
+			return false;
+		}
 		return true;
 	}
 

@@ -18,6 +18,7 @@ public class S_Config : MonoBehaviour {
 	
 	
 	public static GameObject InAppPopUp;
+	public static List<StoreKitProduct> storeProducts;
 	
 	public static float scalePercent;
 	
@@ -79,7 +80,25 @@ public class S_Config : MonoBehaviour {
 			PlayerPrefs.SetString(gameName+"guns","0001|0009|");	
 			PlayerPrefs.SetString(gameName+"sup","0000|");	
 		}	
+		
+		if(b_InAppPurchase)
+		{
+			StoreKitManager.productListReceivedEvent += productListReceived;
+			StoreKitBinding.requestProductData(ITunesProdIdentifiers.ToArray());
+		}
 	}	
+	
+	void OnDestroy()
+	{
+		StoreKitManager.productListReceivedEvent -= productListReceived;
+	}
+	
+	// The store's product list activates STORE; the store pop-up lists it on a device.
+	void productListReceived(List<StoreKitProduct> productList)
+	{
+		storeProducts = productList;
+		S_AllMenus.b_btnStoreActive = true;
+	}
 	
 	/// <summary>
 	/// Unlocks level+1 in the stage's open list, as long as it is within levelAmt. The first call

@@ -149,7 +149,7 @@ public class S_GeneralPopUp : MonoBehaviour {
 		imgXPos = Screen.width*0.5f-boxW*0.5f;
 		// Both positions centre the 2048-wide box on the screen, and the layout area below is
 		// offset inside it.
-		imgYPos = Screen.height*0.5f-boxW*0.5f;
+		imgYPos = Screen.height*0.5f-boxH*0.5f;
 		
 		beginAreaX = imgXPos+boxW*0.22f;
 		beginAreaY = imgYPos+boxH*0.36f;

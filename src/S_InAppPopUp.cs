@@ -115,6 +115,11 @@ public class S_InAppPopUp : MonoBehaviour {
 	public static List<StoreKitProduct> li_PurchasedBtns;
 	// Use this for initialization
 	void Start () {	
+		StoreKitManager.purchaseSuccessfulEvent += purchaseSuccessful;
+		StoreKitManager.purchaseFailedEvent += purchaseEnded;
+		StoreKitManager.purchaseCancelledEvent += purchaseEnded;
+		if (!Application.isEditor && S_Config.storeProducts != null) createProductBtn(S_Config.storeProducts);
+		
 		if (Application.isEditor) {
 			// Fills exactly the 30 slots that OnGUI reads in the editor, so the two counts must
 			// stay equal.
@@ -436,8 +441,7 @@ public class S_InAppPopUp : MonoBehaviour {
 		if(!b_showLoadingWindow) {
 			if(GUILayout.Button(string.Empty, StylePopBtnPurchase, GUILayout.Width(imgBtnNextW), GUILayout.Height(imgBtnNextH)) && currentProduct != null) {
 				StoreKitBinding.purchaseProduct( currentProduct.productIdentifier, 1 );
-				// This flag is static and this class never clears it, so the buttons stay locked
-				// until other code resets it.
+				// Cleared when StoreKit answers: purchaseSuccessful or purchaseEnded.
 				b_showLoadingWindow = true;
 			}
 		} 
@@ -486,6 +490,22 @@ public class S_InAppPopUp : MonoBehaviour {
 		foreach (StoreKitProduct p in li_PurchasedBtns) {
 			Debug.Log (p.ToString());
 		}
+	}
+	
+	void OnDestroy () {
+		StoreKitManager.purchaseSuccessfulEvent -= purchaseSuccessful;
+		StoreKitManager.purchaseFailedEvent -= purchaseEnded;
+		StoreKitManager.purchaseCancelledEvent -= purchaseEnded;
+	}
+	
+	// A successful or restored purchase is recorded, which also closes the loading window.
+	void purchaseSuccessful (StoreKitTransaction transaction) {
+		S_Config.AddPurchaseToPlayerPrefs(transaction.productIdentifier);
+	}
+	
+	void purchaseEnded (string error) {
+		Debug.Log (error);
+		b_showLoadingWindow = false;
 	}
 	
 	bool TestInsideScrollDimensions() {
