@@ -44,7 +44,7 @@ foreach (string action in args.Skip(1))
 
 static void Print(string after)
 {
-	Console.WriteLine("== " + Scenes.current + " after " + after + ":");
+	Console.WriteLine("== " + Scenes.current + " after " + after + ", objects: " + string.Join(", ", Player.scene.Where(o => o.active).Select(o => o.name)));
 	foreach (Control control in GUI.drawn.Where(c => c.kind != "Area"))
 		Console.WriteLine("   " + control);
 }

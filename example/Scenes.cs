@@ -12,6 +12,8 @@ public static class Scenes
 	public static string current;
 	// Set once a level that this code does not hold (the game's own) is loaded: play ends there.
 	public static bool ended;
+	// Other configuration values for the next scenes (the tests' own).
+	public static Action<S_Config> configure;
 
 	// A new run: no scene, nothing saved, the editor on a 1024 x 768 screen.
 	public static void Reset()
@@ -28,6 +30,7 @@ public static class Scenes
 		Input.touches = new Touch[0];
 		current = null;
 		ended = false;
+		configure = null;
 	}
 
 	public static void Load(object level)
@@ -88,6 +91,7 @@ public static class Scenes
 			c.BiggestImgResolutionW = 2048;
 			c.ITunesProdIdentifiers = Enumerable.Range(1, 10).Select(i => "fp_" + i.ToString("0000")).ToList();
 			c.ProvideInAppPopUp = Prefab<S_InAppPopUp>("InAppPopUp", p => p.rowSize = new Vector2(256, 128)).gameObject;
+			configure?.Invoke(c);
 		});
 	}
 

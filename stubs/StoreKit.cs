@@ -1,7 +1,7 @@
 // Stand-in for the StoreKit plug-in (in-app purchases): billing, not rebuilt. It has no catalogue
 // and takes no payment: the product list holds one product per identifier asked for, named by it;
-// a purchase of a listed product is cancelled unless a test's own call has set it paid, any other
-// fails; restore gives back the purchases it completed while paid. Answers arrive the next frame.
+// a purchase is cancelled unless a test's own call has set it paid, and then fails for a product it
+// did not list; restore gives back the purchases it completed while paid. Answers arrive the next frame.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -81,10 +81,10 @@ public static class StoreKitBinding
 		Console.WriteLine("[StoreKit] purchaseProduct " + productIdentifier);
 		Player.Post(() =>
 		{
-			if (!listed.Contains(productIdentifier))
-				StoreKitManager.purchaseFailed("unknown product " + productIdentifier);
-			else if (!paid)
+			if (!paid)
 				StoreKitManager.purchaseCancelled("not paid");
+			else if (!listed.Contains(productIdentifier))
+				StoreKitManager.purchaseFailed("unknown product " + productIdentifier);
 			else
 			{
 				completed.Add(productIdentifier);
