@@ -45,7 +45,7 @@ public abstract class Run
 		Player.Frame();
 	}
 
-	protected static List<string> Drawn { get { return GUI.drawn.Select(c => c.ToString()).ToList(); } }
+	protected static List<string> Drawn { get { return GUI.drawn.Where(c => c.kind != "Area").Select(c => c.ToString()).ToList(); } }
 
 	protected static Control Named(string name)
 	{
