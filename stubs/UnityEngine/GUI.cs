@@ -135,7 +135,7 @@ namespace UnityEngine
 
 	public class RectOffset
 	{
-		public int left, right, top, bottom;
+		public int left, right, top;
 	}
 
 	public class GUIStyle

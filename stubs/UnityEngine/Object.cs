@@ -64,6 +64,8 @@ namespace UnityEngine
 		{
 			T component = new T { name = name, gameObject = this };
 			components.Add(component);
+			if (Player.scene.Contains(this))
+				component.Send("Awake");
 			return component;
 		}
 
