@@ -53,6 +53,7 @@ public class StoreTests : Run
 		Assert.Contains("Button RESTORE", Drawn);
 		Assert.Equal(10, Drawn.Count(c => c.StartsWith("Button fp_00")));
 		Scenes.Click("VIEW#5");
+		Assert.Contains("Box fp_0005", Drawn);
 		Frame("StylePopBtnPurchase");
 		Assert.True(S_InAppPopUp.b_showLoadingWindow);
 		Scenes.Play();
