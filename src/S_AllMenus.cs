@@ -289,8 +289,8 @@ public class S_AllMenus : MonoBehaviour
 		Texture2D background = StyleMainBtns.normal.background;
 		GUILayout.BeginHorizontal();
 		GUILayout.FlexibleSpace();
-		// Instructions and Settings clear b_btnsActive, and nothing in this class sets it back, so
-		// every main button then draws in its inactive style.
+		// Instructions and Settings clear b_btnsActive, so every main button then draws in its
+		// inactive style until Instructions or Settings is pressed again.
 		if (b_btnsActive)
 		{
 			if (GUILayout.Button("PLAY", StyleMainBtns, GUILayout.Width((float)background.width * S_Config.scalePercent), GUILayout.Height((float)background.height * S_Config.scalePercent)))
@@ -319,8 +319,14 @@ public class S_AllMenus : MonoBehaviour
 		}
 		else
 		{
-			GUILayout.Box(new GUIContent("Instructions"), StyleMainBtnsDeactive, GUILayout.Width((float)background.width * S_Config.scalePercent), GUILayout.Height((float)background.height * S_Config.scalePercent));
-			GUILayout.Box(new GUIContent("Settings"), StyleMainBtnsDeactive, GUILayout.Width((float)background.width * S_Config.scalePercent), GUILayout.Height((float)background.height * S_Config.scalePercent));
+			if (GUILayout.Button("Instructions", StyleMainBtnsDeactive, GUILayout.Width((float)background.width * S_Config.scalePercent), GUILayout.Height((float)background.height * S_Config.scalePercent)))
+			{
+				b_btnsActive = true;
+			}
+			if (GUILayout.Button("Settings", StyleMainBtnsDeactive, GUILayout.Width((float)background.width * S_Config.scalePercent), GUILayout.Height((float)background.height * S_Config.scalePercent)))
+			{
+				b_btnsActive = true;
+			}
 		}
 		GUILayout.FlexibleSpace();
 		GUILayout.EndHorizontal();
@@ -583,6 +589,7 @@ public class S_AllMenus : MonoBehaviour
 			openList = l_openLevels;
 			amount = (int)type.GetField("levelAmt").GetValue(null);
 		}
+		openList.Clear();
 		for (int i = 0; i < amount; i++)
 		{
 			// An entry counts as open only if its index appears in the split PlayerPrefs list as
@@ -594,7 +601,7 @@ public class S_AllMenus : MonoBehaviour
 				{
 					// When the has-key check fails, the score and time keys are written as 0 and
 					// the row is left all zeros, so its first slot is 0 and not i.
-					if (!PlayerPrefs.HasKey(S_Config.gameName + "Open" + scoreType + "sScore" + i))
+					if (!PlayerPrefs.HasKey(S_Config.gameName + "Open" + scoreType + "sScore" + i) && !PlayerPrefs.HasKey(S_Config.gameName + "Open" + scoreType + "sTime" + i))
 					{
 						PlayerPrefs.SetInt(S_Config.gameName + "Open" + scoreType + "sScore" + i, 0);
 						PlayerPrefs.SetInt(S_Config.gameName + "Open" + scoreType + "sTime" + i, 0);
@@ -640,7 +647,7 @@ public class S_AllMenus : MonoBehaviour
 	{
 		// With anything but a single touch, the list keeps scrolling from the last fling: t runs
 		// from 0 to 1 over 0.5 s and velocity fades linearly to 0. The velocity is zeroed once t
-		// reaches 0.5, which is after 0.25 s, before it has fully faded.
+		// reaches 1, when it has fully faded.
 		if (Input.touchCount != 1)
 		{
 			selected = -1;
@@ -650,7 +657,7 @@ public class S_AllMenus : MonoBehaviour
 				float t = (Time.time - timeTouchPhaseEnded) / 0.5f;
 				float velocity = Mathf.Lerp(scrollVelocity, 0f, t);
 				scrollPosition.x += velocity * Time.deltaTime;
-				if (t >= 0.5f)
+				if (t >= 1f)
 				{
 					scrollVelocity = 0f;
 				}
@@ -700,7 +707,7 @@ public class S_AllMenus : MonoBehaviour
 	private bool TestInsideScrollDimensions()
 	{
 		Vector2 pos = Input.touches[0].position;
-		if (pos.x > beginAreaX && pos.x < beginAreaX + scrollW && pos.y > beginAreaY && pos.y < beginAreaY + scrollH)
+		if (pos.x > beginAreaX && pos.x < beginAreaX + scrollW && Screen.height - pos.y > beginAreaY && Screen.height - pos.y < beginAreaY + scrollH)
 		{
 			return false;
 		}

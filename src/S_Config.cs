@@ -152,7 +152,7 @@ public class S_Config : MonoBehaviour {
 		}
 		
 		//TIME
-		if(tStageTime<tempCurrentStageBestTime)
+		if(tStageTime<tempCurrentStageBestTime || tempBestTime==0)
 		{
             GameCenterBinding.reportAchievement("fp_newLevelTime", 100);
 			PlayerPrefs.SetInt(gameName+"OpenStage"+stage+"sTime",tStageTime);	

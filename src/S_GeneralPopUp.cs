@@ -302,13 +302,13 @@ public class S_GeneralPopUp : MonoBehaviour {
 			if (scrollVelocity != 0)
 			{
 				// t is the fraction of inertiaDuration elapsed. Lerp clamps at t=1, and the stop
-				// check below ends inertia at t>=0.5, which is 0.25 s after release.
+				// check below ends inertia at t>=1, which is 0.5 s after release.
 				float t = (Time.time - timeTouchPhaseEnded) / inertiaDuration;
 				float frameVelocity = Mathf.Lerp(scrollVelocity, 0, t); // Make the scroll inertia ease (slow down) over time
 				
 				scrollPosition.y += frameVelocity*Time.deltaTime;
 				
-				if (t >= inertiaDuration)   scrollVelocity = 0;
+				if (t >= 1)   scrollVelocity = 0;
 			}
 		}
 		
@@ -559,7 +559,7 @@ public class S_GeneralPopUp : MonoBehaviour {
 		// The bounds use the layout area's origin, so the test covers the title area above the
 		// scroll view as well.
 		if(touchPos.x>beginAreaX && touchPos.x<(beginAreaX+guiLayoutW) 
-			&& touchPos.y>beginAreaY && touchPos.y<(beginAreaY+scrollH)) return false;
+			&& Screen.height-touchPos.y>beginAreaY && Screen.height-touchPos.y<(beginAreaY+scrollH)) return false;
 		return true;
 	}
 }

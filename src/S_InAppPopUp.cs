@@ -255,7 +255,7 @@ public class S_InAppPopUp : MonoBehaviour {
 				float lerpT = (Time.time - timeTouchPhaseEnded) / inertiaDuration;
 				float frameVelocity = Mathf.Lerp(scrollVelocity, 0, lerpT);
 				scrollPosition.y += frameVelocity * Time.deltaTime;
-				if(lerpT >= inertiaDuration) {
+				if(lerpT >= 1.0f) {
 					scrollVelocity = 0.0f;
 				}
 			}
@@ -514,7 +514,7 @@ public class S_InAppPopUp : MonoBehaviour {
 		// Returns false only when the touch falls strictly inside the list rectangle; points on
 		// its edge count as outside.
 		if ((touchPos.x > beginAreaX && touchPos.x < beginAreaX + guiLayoutW) &&
-			(touchPos.y > beginAreaY && touchPos.y < beginAreaY + scrollH )) {
+			(Screen.height - touchPos.y > beginAreaY && Screen.height - touchPos.y < beginAreaY + scrollH )) {
 			return false;
 		}
 		else {

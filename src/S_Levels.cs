@@ -150,7 +150,7 @@ public class S_Levels : MonoBehaviour {
 				if(scoreType == "Level" + S_Config.currentStage){
 					// Per level keys end in the index, for example "OpenLevel2sScore5". A first
 					// seen level gets zero score and time saved.
-					if(!PlayerPrefs.HasKey(S_Config.gameName +"Open"+scoreType+"sScore"+i)){
+					if(!PlayerPrefs.HasKey(S_Config.gameName +"Open"+scoreType+"sScore"+i) && !PlayerPrefs.HasKey(S_Config.gameName +"Open"+scoreType+"sTime"+i)){
 						PlayerPrefs.SetInt(S_Config.gameName +"Open"+scoreType+"sScore"+i, 0);
 						PlayerPrefs.SetInt(S_Config.gameName +"Open"+scoreType+"sTime"+i, 0);
 						// Fresh entry is all zeros, so it shows score 0 and time 00:00.

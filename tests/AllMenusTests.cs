@@ -46,11 +46,27 @@ public class AllMenusTests : Run
 		PlayerPrefs.SetInt("fp_OpenLevel0sScore0", 120);
 		PlayerPrefs.SetInt("fp_OpenLevel0sTime0", 65);
 		Open("AllMenus");
+		// A level first played after the menu started, and finished with no score.
+		S_Config.saveScore(0, 0, 120, 65);
+		S_Config.saveScore(0, 1, 0, 40);
 		Open("AllMenus");
 		Scenes.Click("PLAY");
 		Scenes.Click("StyleStageButtons");
 		Assert.EndsWith("Score \n120\n\nTime\n01:05", Named("Level 1").name);
+		Assert.EndsWith("Score \n0\n\nTime\n00:40", Named("Level 2").name);
 		Assert.Equal(120, PlayerPrefs.GetInt("fp_OpenLevel0sScore0"));
+	}
+
+	[Fact]
+	public void AMenuLoadedAgainListsOnlyTheLevelsOpenNow()
+	{
+		Scenes.configure = c => c.StageAmount = 1;
+		PlayerPrefs.SetString("fp_OpenLevel0s", "0|1|");
+		Open("AllMenus");
+		PlayerPrefs.DeleteAll();
+		Open("AllMenus");
+		Scenes.Click("PLAY");
+		Assert.Equal("Box", Named("Level 2").kind);
 	}
 
 	[Fact]
@@ -64,6 +80,8 @@ public class AllMenusTests : Run
 		Console.SetOut(console);
 		Assert.Contains("TROPHIES", log.ToString());
 		Scenes.Click("Settings");
-		Assert.Equal(new[] { "Box ImgMainPage", "Box PLAY", "Box Instructions", "Box Settings", "Box TROPHIES", "Box STORE" }, Drawn);
+		Assert.Equal(new[] { "Box ImgMainPage", "Box PLAY", "Button Instructions", "Button Settings", "Box TROPHIES", "Box STORE" }, Drawn);
+		Scenes.Click("Settings");
+		Assert.Contains("Button PLAY", Drawn);
 	}
 }

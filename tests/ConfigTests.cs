@@ -12,7 +12,8 @@ public class ConfigTests : Run
 		S_Config.saveScore(0, 0, 120, 65);
 		Assert.Equal("0|1|", PlayerPrefs.GetString("fp_OpenLevel0s"));
 		Assert.Equal((120, 65), (PlayerPrefs.GetInt("fp_OpenLevel0sScore0"), PlayerPrefs.GetInt("fp_OpenLevel0sTime0")));
-		Assert.Equal(120, PlayerPrefs.GetInt("fp_OpenStage0sScore"));
+		Assert.Equal((120, 65), (PlayerPrefs.GetInt("fp_OpenStage0sScore"), PlayerPrefs.GetInt("fp_OpenStage0sTime")));
+		Assert.Contains("reportAchievement fp_newLevelTime 100", GameCenterBinding.told);
 		Assert.Contains("reportScore 120 fp_PointsLeaderboard", GameCenterBinding.told);
 		Assert.Contains("reportAchievement fp_training 100", GameCenterBinding.told);
 	}
@@ -29,6 +30,9 @@ public class ConfigTests : Run
 		PlayerPrefs.SetInt("fp_OpenStage0sScore", 500);
 		S_Config.saveScore(0, 1, 280, 50);
 		Assert.Equal(580, PlayerPrefs.GetInt("fp_OpenStage0sScore"));
+		Assert.Equal(50, PlayerPrefs.GetInt("fp_OpenStage0sTime"));
+		S_Config.saveScore(0, 2, 10, 30);
+		Assert.Equal(80, PlayerPrefs.GetInt("fp_OpenStage0sTime"));
 		Assert.DoesNotContain("reportAchievement fp_training 100", GameCenterBinding.told);
 	}
 

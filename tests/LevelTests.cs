@@ -10,8 +10,10 @@ public class LevelTests : Run
 		PlayerPrefs.SetString("fp_OpenLevel0s", "0|1|");
 		PlayerPrefs.SetInt("fp_OpenLevel0sScore1", 120);
 		PlayerPrefs.SetInt("fp_OpenLevel0sTime1", 3725);
+		PlayerPrefs.SetInt("fp_OpenLevel0sTime0", 65);
 		Open("Stages");
 		Assert.EndsWith("Score \n120\n\nTime\n62:05", Named("Level 2").name);
+		Assert.EndsWith("Score \n0\n\nTime\n01:05", Named("Level 1").name);
 		Assert.Equal("Box", Named("Level 3").kind);
 		Frame("StylePopBtnBack");
 		Assert.Equal(("LoadingScene", "MainMenu"), (Application.levelRequested, S_WaitForLevelToLoad.levelToLoad));
@@ -72,18 +74,19 @@ public class LevelTests : Run
 	{
 		Open("Stages");
 		Scenes.Click("Level 1");
-		Scenes.Drag(400, 350, 0, 100);
-		Assert.True(Find<S_GeneralPopUp>().scrollPosition.y > 100);
+		// A touch's y counts up from the bottom of the screen: y 200 is the pop-up's list.
+		Scenes.Drag(400, 200, 0, 60);
+		Assert.True(Find<S_GeneralPopUp>().scrollPosition.y > 60);
 
 		Open("AllMenus");
 		Scenes.Click("STORE");
-		Scenes.Drag(800, 650, 0, 100);
-		Assert.True(Find<S_InAppPopUp>().scrollPosition.y > 100);
+		Scenes.Drag(800, 40, 0, 80);
+		Assert.True(Find<S_InAppPopUp>().scrollPosition.y > 80);
 		Scenes.Click("StylePopBtnClose");
 
 		Scenes.Click("PLAY");
 		Scenes.Click("StyleStageButtons");
-		Scenes.Drag(500, 300, -100, 0);
+		Scenes.Drag(500, 550, -100, 0);
 		Assert.True(Find<S_AllMenus>().scrollPosition.x < -100);
 	}
 
@@ -108,6 +111,7 @@ public class LevelTests : Run
 		Open("Stages");
 		Scenes.Click("Level 1");
 		Scenes.Drag(50, 50, 0, 100);
+		Scenes.Drag(400, 530, 0, 40);
 		Assert.Equal(0, Find<S_GeneralPopUp>().scrollPosition.y);
 
 		Open("AllMenus");
