@@ -415,7 +415,6 @@ public class S_AllMenus : MonoBehaviour
 		S_Config.PlayerPrefSetup("Level" + S_Config.currentStage);
 		S_Config.currentLevel = PlayerPrefs.GetInt(S_Config.gameName + "currentLevel" + S_Config.currentStage);
 		a_levelsAndScores = new int[S_Config.levelAmt][];
-		l_openLevels.Clear();
 		sa_openLevels = PlayerPrefs.GetString(S_Config.gameName + "OpenLevel" + S_Config.currentStage + "s").Split('|');
 		ScoreSetup("Level" + S_Config.currentStage);
 	}
