@@ -176,9 +176,9 @@ public class S_AllMenus : MonoBehaviour
 		scrollH = screenH;
 		boxW = screenW;
 		boxH = screenH;
-		Debug.Log(string.Concat(Screen.width, "   ", Screen.height));
-		imgXPos = (float)Screen.width * 0.5f - boxW * 0.5f;
-		imgYPos = (float)Screen.height * 0.5f - boxH * 0.5f;
+		Debug.Log(Screen.width + "   " + Screen.height);
+		imgXPos = Screen.width * 0.5f - boxW * 0.5f;
+		imgYPos = Screen.height * 0.5f - boxH * 0.5f;
 		// The stage page is only used when config asks for it and there is more than one stage.
 		b_displayStageSelectionPage = (S_Config.showStageSelection && S_Config.stageAmt > 1);
 		// The base left padding is saved once here, because LevelSelection overwrites the style's
@@ -232,8 +232,8 @@ public class S_AllMenus : MonoBehaviour
 		sa_openLevels = PlayerPrefs.GetString(S_Config.gameName + "OpenLevel" + S_Config.currentStage + "s").Split('|');
 		// The key is "Level" plus the stage number, so ScoreSetup takes its per-level branch here.
 		ScoreSetup("Level" + S_Config.currentStage);
-		mainImgW = (float)ImgMainPage.width * S_Config.scalePercent;
-		mainImgH = (float)ImgMainPage.height * S_Config.scalePercent;
+		mainImgW = ImgMainPage.width * S_Config.scalePercent;
+		mainImgH = ImgMainPage.height * S_Config.scalePercent;
 		mainImgX = screenW * 0.5f - mainImgW * 0.5f;
 		mainImgY = screenH * 0.5f - mainImgH * 0.5f;
 		// The text offset scales with scalePercent; at 0.5 it becomes (31, 7.5).
@@ -248,12 +248,12 @@ public class S_AllMenus : MonoBehaviour
 		// Each option element must have at least four child nodes in the order id, name,
 		// description, image path; fewer throws when indexing childNodes.
 		xmlDocument.LoadXml(xmlFile.text);
-		XmlNodeList elementsByTagName = xmlDocument.GetElementsByTagName("option");
-		numberOfOptions = elementsByTagName.Count;
+		XmlNodeList options = xmlDocument.GetElementsByTagName("option");
+		numberOfOptions = options.Count;
 		a_XMLOptions = new string[numberOfOptions][];
 		for (int i = 0; i < numberOfOptions; i++)
 		{
-			XmlNodeList childNodes = elementsByTagName[i].ChildNodes;
+			XmlNodeList childNodes = options[i].ChildNodes;
 			a_XMLOptions[i] = new string[4]
 			{
 				childNodes[0].InnerText,
@@ -261,15 +261,15 @@ public class S_AllMenus : MonoBehaviour
 				childNodes[2].InnerText,
 				childNodes[3].InnerText
 			};
-			S_PopOption s_PopOption = new S_PopOption();
-			s_PopOption.id = a_XMLOptions[i][0];
-			s_PopOption.name = a_XMLOptions[i][1];
-			s_PopOption.description = a_XMLOptions[i][2];
-			s_PopOption.imgSource = a_XMLOptions[i][3];
+			S_PopOption popOption = new S_PopOption();
+			popOption.id = a_XMLOptions[i][0];
+			popOption.name = a_XMLOptions[i][1];
+			popOption.description = a_XMLOptions[i][2];
+			popOption.imgSource = a_XMLOptions[i][3];
 			// All options start available; whether SELECT appears is decided later from
 			// PlayerPrefs, not from this flag.
-			s_PopOption.b_availible = true;
-			a_allOptions[i] = s_PopOption;
+			popOption.b_availible = true;
+			a_allOptions[i] = popOption;
 		}
 		// Set last so OnGUI draws the menu only after the options and scores above are loaded.
 		currentGUIMethod = MainMenu;
@@ -293,14 +293,14 @@ public class S_AllMenus : MonoBehaviour
 		// inactive style until Instructions or Settings is pressed again.
 		if (b_btnsActive)
 		{
-			if (GUILayout.Button("PLAY", StyleMainBtns, GUILayout.Width((float)background.width * S_Config.scalePercent), GUILayout.Height((float)background.height * S_Config.scalePercent)))
+			if (GUILayout.Button("PLAY", StyleMainBtns, GUILayout.Width(background.width * S_Config.scalePercent), GUILayout.Height(background.height * S_Config.scalePercent)))
 			{
 				currentGUIMethod = b_displayStageSelectionPage ? StageSelection : LevelSelection;
 			}
 		}
 		else
 		{
-			GUILayout.Box(new GUIContent("PLAY"), StyleMainBtnsDeactive, GUILayout.Width((float)background.width * S_Config.scalePercent), GUILayout.Height((float)background.height * S_Config.scalePercent));
+			GUILayout.Box(new GUIContent("PLAY"), StyleMainBtnsDeactive, GUILayout.Width(background.width * S_Config.scalePercent), GUILayout.Height(background.height * S_Config.scalePercent));
 		}
 		GUILayout.FlexibleSpace();
 		GUILayout.EndHorizontal();
@@ -308,22 +308,22 @@ public class S_AllMenus : MonoBehaviour
 		GUILayout.FlexibleSpace();
 		if (b_btnsActive)
 		{
-			if (GUILayout.Button("Instructions", StyleMainBtns, GUILayout.Width((float)background.width * S_Config.scalePercent), GUILayout.Height((float)background.height * S_Config.scalePercent)))
+			if (GUILayout.Button("Instructions", StyleMainBtns, GUILayout.Width(background.width * S_Config.scalePercent), GUILayout.Height(background.height * S_Config.scalePercent)))
 			{
 				b_btnsActive = false;
 			}
-			if (GUILayout.Button("Settings", StyleMainBtns, GUILayout.Width((float)background.width * S_Config.scalePercent), GUILayout.Height((float)background.height * S_Config.scalePercent)))
+			if (GUILayout.Button("Settings", StyleMainBtns, GUILayout.Width(background.width * S_Config.scalePercent), GUILayout.Height(background.height * S_Config.scalePercent)))
 			{
 				b_btnsActive = false;
 			}
 		}
 		else
 		{
-			if (GUILayout.Button("Instructions", StyleMainBtnsDeactive, GUILayout.Width((float)background.width * S_Config.scalePercent), GUILayout.Height((float)background.height * S_Config.scalePercent)))
+			if (GUILayout.Button("Instructions", StyleMainBtnsDeactive, GUILayout.Width(background.width * S_Config.scalePercent), GUILayout.Height(background.height * S_Config.scalePercent)))
 			{
 				b_btnsActive = true;
 			}
-			if (GUILayout.Button("Settings", StyleMainBtnsDeactive, GUILayout.Width((float)background.width * S_Config.scalePercent), GUILayout.Height((float)background.height * S_Config.scalePercent)))
+			if (GUILayout.Button("Settings", StyleMainBtnsDeactive, GUILayout.Width(background.width * S_Config.scalePercent), GUILayout.Height(background.height * S_Config.scalePercent)))
 			{
 				b_btnsActive = true;
 			}
@@ -334,14 +334,14 @@ public class S_AllMenus : MonoBehaviour
 		GUILayout.FlexibleSpace();
 		if (b_btnsActive)
 		{
-			if (GUILayout.Button("TROPHIES", StyleMainBtns, GUILayout.Width((float)background.width * S_Config.scalePercent), GUILayout.Height((float)background.height * S_Config.scalePercent)))
+			if (GUILayout.Button("TROPHIES", StyleMainBtns, GUILayout.Width(background.width * S_Config.scalePercent), GUILayout.Height(background.height * S_Config.scalePercent)))
 			{
 				Debug.Log("TROPHIES");
 			}
 		}
 		else
 		{
-			GUILayout.Box(new GUIContent("TROPHIES"), StyleMainBtnsDeactive, GUILayout.Width((float)background.width * S_Config.scalePercent), GUILayout.Height((float)background.height * S_Config.scalePercent));
+			GUILayout.Box(new GUIContent("TROPHIES"), StyleMainBtnsDeactive, GUILayout.Width(background.width * S_Config.scalePercent), GUILayout.Height(background.height * S_Config.scalePercent));
 		}
 		GUILayout.FlexibleSpace();
 		GUILayout.EndHorizontal();
@@ -350,7 +350,7 @@ public class S_AllMenus : MonoBehaviour
 		// STORE also needs the static b_btnStoreActive flag, which other code may set.
 		if (b_btnStoreActive && b_btnsActive)
 		{
-			if (GUILayout.Button("STORE", StyleMainBtns, GUILayout.Width((float)background.width * S_Config.scalePercent), GUILayout.Height((float)background.height * S_Config.scalePercent)))
+			if (GUILayout.Button("STORE", StyleMainBtns, GUILayout.Width(background.width * S_Config.scalePercent), GUILayout.Height(background.height * S_Config.scalePercent)))
 			{
 				// Opening the store removes the banner ad and marks ads as not loaded, so they can
 				// be loaded again later.
@@ -361,7 +361,7 @@ public class S_AllMenus : MonoBehaviour
 		}
 		else
 		{
-			GUILayout.Box(new GUIContent("STORE"), StyleMainBtnsDeactive, GUILayout.Width((float)background.width * S_Config.scalePercent), GUILayout.Height((float)background.height * S_Config.scalePercent));
+			GUILayout.Box(new GUIContent("STORE"), StyleMainBtnsDeactive, GUILayout.Width(background.width * S_Config.scalePercent), GUILayout.Height(background.height * S_Config.scalePercent));
 		}
 		GUILayout.FlexibleSpace();
 		GUILayout.EndHorizontal();
@@ -387,7 +387,7 @@ public class S_AllMenus : MonoBehaviour
 				Texture2D btnImgDown = Resources.Load("stageBtnImgs/" + S_Config.gameName + "StageBtn" + i + "_down") as Texture2D;
 				StyleStageButtons.normal.background = btnImg;
 				StyleStageButtons.active.background = btnImgDown;
-				if (GUILayout.Button(string.Empty, StyleStageButtons, GUILayout.Width((float)btnImg.width * S_Config.scalePercent), GUILayout.Height((float)btnImg.height * S_Config.scalePercent)))
+				if (GUILayout.Button(string.Empty, StyleStageButtons, GUILayout.Width(btnImg.width * S_Config.scalePercent), GUILayout.Height(btnImg.height * S_Config.scalePercent)))
 				{
 					b_displayStageSelectionPage = false;
 					S_Config.currentStage = i;
@@ -399,7 +399,7 @@ public class S_AllMenus : MonoBehaviour
 			{
 				Texture2D btnImgDeactive = Resources.Load("stageBtnImgs/" + S_Config.gameName + "StageBtn" + i + "_deactive") as Texture2D;
 				StyleStageButtons.normal.background = btnImgDeactive;
-				GUILayout.Box(string.Empty, StyleStageButtons, GUILayout.Width((float)btnImgDeactive.width * S_Config.scalePercent), GUILayout.Height((float)btnImgDeactive.height * S_Config.scalePercent));
+				GUILayout.Box(string.Empty, StyleStageButtons, GUILayout.Width(btnImgDeactive.width * S_Config.scalePercent), GUILayout.Height(btnImgDeactive.height * S_Config.scalePercent));
 			}
 			GUILayout.Space(5f);
 		}
@@ -437,12 +437,12 @@ public class S_AllMenus : MonoBehaviour
 				// Padding is set from the saved base each frame instead of scaling the current
 				// value, so it does not grow frame after frame. At base 10 and scale 0.5, left and
 				// right become 10 and top becomes 15.
-				StyleStageButtons.padding.left = (StyleStageButtons.padding.right = (int)Mathf.Floor((float)newPadding * (S_Config.scalePercent * 2f)));
-				StyleStageButtons.padding.top = (int)Mathf.Floor((float)newPadding * (S_Config.scalePercent * 3f));
+				StyleStageButtons.padding.left = StyleStageButtons.padding.right = (int)Mathf.Floor(newPadding * (S_Config.scalePercent * 2f));
+				StyleStageButtons.padding.top = (int)Mathf.Floor(newPadding * (S_Config.scalePercent * 3f));
 				// The many newlines push score and time below the level artwork on the button. The
 				// row comes from ScoreSetup and exists only for open levels.
 				string text = "Level " + (i + 1) + "\n\n\n\n\n\n\n\n\n\n\nScore \n" + a_levelsAndScores[i][1] + "\n\nTime\n" + convertToTimeFormat(a_levelsAndScores[i][2]);
-				if (GUILayout.Button(text, StyleStageButtons, GUILayout.Width((float)btnImg.width * S_Config.scalePercent), GUILayout.Height((float)btnImg.height * S_Config.scalePercent)))
+				if (GUILayout.Button(text, StyleStageButtons, GUILayout.Width(btnImg.width * S_Config.scalePercent), GUILayout.Height(btnImg.height * S_Config.scalePercent)))
 				{
 					S_Config.currentLevel = i;
 					// Choosing a level always opens the "sup" page first, then Next moves to
@@ -455,7 +455,7 @@ public class S_AllMenus : MonoBehaviour
 			{
 				Texture2D btnImgLocked = Resources.Load("levelBtnImgs/" + S_Config.gameName + "LevelBtnLocked") as Texture2D;
 				StyleStageButtons.normal.background = btnImgLocked;
-				GUILayout.Box("Level " + (i + 1), StyleStageButtons, GUILayout.Width((float)btnImgLocked.width * S_Config.scalePercent), GUILayout.Height((float)btnImgLocked.height * S_Config.scalePercent));
+				GUILayout.Box("Level " + (i + 1), StyleStageButtons, GUILayout.Width(btnImgLocked.width * S_Config.scalePercent), GUILayout.Height(btnImgLocked.height * S_Config.scalePercent));
 			}
 		}
 		GUILayout.EndHorizontal();
@@ -474,16 +474,16 @@ public class S_AllMenus : MonoBehaviour
 		// type needs a matching resource.
 		Texture2D headingImg = Resources.Load(pageType + "_heading") as Texture2D;
 		StylePopUpHeading.normal.background = headingImg;
-		float width = (float)headingImg.width * S_Config.scalePercent;
-		float height = (float)headingImg.height * S_Config.scalePercent;
+		float width = headingImg.width * S_Config.scalePercent;
+		float height = headingImg.height * S_Config.scalePercent;
 		GUILayout.Box(string.Empty, StylePopUpHeading, GUILayout.Width(width), GUILayout.Height(height));
 		GUILayout.Space(25f * S_Config.scalePercent);
 		scrollPosition = GUILayout.BeginScrollView(scrollPosition, GUILayout.Width(scrollW), GUILayout.Height(scrollH));
 		Rect viewRect = new Rect(0f, 0f, rowSize.x, rowSize.y);
 		for (int i = 0; i < numberOfOptions; i++)
 		{
-			S_PopOption s_PopOption = a_allOptions[i];
-			string text = s_PopOption.name;
+			S_PopOption popOption = a_allOptions[i];
+			string text = popOption.name;
 			// The first frame selects option 0 so the preview below has an option to show. This
 			// needs at least one option in the XML.
 			if (b_loadFirstOptionDesc)
@@ -492,18 +492,18 @@ public class S_AllMenus : MonoBehaviour
 				b_loadFirstOptionDesc = false;
 			}
 			Texture2D background = StylePopBtnsOptionsBG.normal.background;
-			width = (float)background.width * S_Config.scalePercent - 46f * S_Config.scalePercent;
-			height = (float)background.height * S_Config.scalePercent;
+			width = background.width * S_Config.scalePercent - 46f * S_Config.scalePercent;
+			height = background.height * S_Config.scalePercent;
 			GUILayout.BeginHorizontal(StylePopBtnsOptionsBG, GUILayout.Width(width), GUILayout.Height(height));
 			GUILayout.Label(text, StylePopBtnsOptions);
 			// An option can be selected only if its id appears as a substring in the saved string
 			// for this page type. Because it is a substring test, an id that sits inside a longer
 			// stored id also matches.
-			if (PlayerPrefs.GetString(S_Config.gameName + pageType).Contains(s_PopOption.id))
+			if (PlayerPrefs.GetString(S_Config.gameName + pageType).Contains(popOption.id))
 			{
 				if (GUILayout.Button("SELECT", StylePopBtnOptionView, GUILayout.Width(300f * S_Config.scalePercent), GUILayout.Height(height)))
 				{
-					currentOption = s_PopOption;
+					currentOption = popOption;
 				}
 			}
 			else
@@ -516,21 +516,20 @@ public class S_AllMenus : MonoBehaviour
 		GUILayout.EndScrollView();
 		GUILayout.Space(42f * S_Config.scalePercent);
 		GUILayout.BeginHorizontal();
-		string id = currentOption.id;
 		// The image resource is read from currentOption before the null check below, so that check
 		// only guards the description text.
 		Texture2D optionImg = Resources.Load(currentOption.imgSource) as Texture2D;
 		GUILayout.Box(new GUIContent(optionImg), StylePopImgOptions, GUILayout.Width(guiLayoutW / 3f), GUILayout.Height(90f));
 		GUILayout.Space(14f * S_Config.scalePercent);
-		string text2 = (currentOption != null) ? currentOption.description : "LOADING...";
+		string description = (currentOption != null) ? currentOption.description : "LOADING...";
 		desScrollPosition = GUILayout.BeginScrollView(desScrollPosition, GUILayout.Width(guiLayoutW / 3f * 2f - 25f), GUILayout.Height(90f));
-		GUILayout.Label(text2, StylePopUpDescription);
+		GUILayout.Label(description, StylePopUpDescription);
 		GUILayout.EndScrollView();
 		GUILayout.EndHorizontal();
 		GUILayout.Space(10f * S_Config.scalePercent);
 		GUILayout.BeginHorizontal();
-		Texture2D background2 = StylePopBtnBack.normal.background;
-		if (GUILayout.Button(string.Empty, StylePopBtnBack, GUILayout.Width((float)background2.width * S_Config.scalePercent), GUILayout.Height((float)background2.height * S_Config.scalePercent)))
+		Texture2D imgBtnBack = StylePopBtnBack.normal.background;
+		if (GUILayout.Button(string.Empty, StylePopBtnBack, GUILayout.Width(imgBtnBack.width * S_Config.scalePercent), GUILayout.Height(imgBtnBack.height * S_Config.scalePercent)))
 		{
 			// Back steps from guns to sup, and from sup to the level list.
 			if (pageType == "guns")
@@ -542,9 +541,9 @@ public class S_AllMenus : MonoBehaviour
 				currentGUIMethod = LevelSelection;
 			}
 		}
-		GUILayout.Space(guiLayoutW - (float)background2.width * S_Config.scalePercent * 2f);
-		Texture2D background3 = StylePopBtnNext.normal.background;
-		if (GUILayout.Button(string.Empty, StylePopBtnNext, GUILayout.Width((float)background3.width * S_Config.scalePercent), GUILayout.Height((float)background3.height * S_Config.scalePercent)))
+		GUILayout.Space(guiLayoutW - imgBtnBack.width * S_Config.scalePercent * 2f);
+		Texture2D imgBtnNext = StylePopBtnNext.normal.background;
+		if (GUILayout.Button(string.Empty, StylePopBtnNext, GUILayout.Width(imgBtnNext.width * S_Config.scalePercent), GUILayout.Height(imgBtnNext.height * S_Config.scalePercent)))
 		{
 			// Next steps from sup to guns, and from guns loads the loading scene.
 			if (pageType != "guns")
@@ -652,8 +651,7 @@ public class S_AllMenus : MonoBehaviour
 			selected = -1;
 			if (scrollVelocity != 0f)
 			{
-				// The 0.5 here is inertiaDuration.
-				float t = (Time.time - timeTouchPhaseEnded) / 0.5f;
+				float t = (Time.time - timeTouchPhaseEnded) / inertiaDuration;
 				float velocity = Mathf.Lerp(scrollVelocity, 0f, t);
 				scrollPosition.x += velocity * Time.deltaTime;
 				if (t >= 1f)
@@ -717,7 +715,7 @@ public class S_AllMenus : MonoBehaviour
 	{
 		// The row is counted from the right screen edge plus scroll and margins, then capped at
 		// numRows.
-		float distance = (float)Screen.width - touchPos.x;
+		float distance = Screen.width - touchPos.x;
 		distance += scrollPosition.x;
 		distance += windowMargin.x;
 		distance += listMargin.x;
