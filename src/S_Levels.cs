@@ -54,17 +54,17 @@ public class S_Levels : MonoBehaviour {
 		}
 
 		// Font is picked by exact screen width; any width not listed falls back to the 960 font.
-		int method = Screen.width;
-		if(method == 480){
+		int width = Screen.width;
+		if(width == 480){
 			StyleStageButtons.font = f480x320;
 		}
-		else if(method == 960){
+		else if(width == 960){
 			StyleStageButtons.font = f960x640;
 		}
-		else if(method == 1024){
+		else if(width == 1024){
 			StyleStageButtons.font = f1024x768;
 		}
-		else if(method == 2048){
+		else if(width == 2048){
 			StyleStageButtons.font = f2048x1536;
 		}
 		else{
@@ -126,12 +126,12 @@ public class S_Levels : MonoBehaviour {
 	private void ScoreSetup(string scoreType){
 		System.Type configType = typeof(S_Config);
 		string[] sa_openScores;
-		int[][] a_stagesAndScores;
+		int[][] scores;
 		List<int> l_openScores;
 		int scoreAmt;
 		if(scoreType == "Stage"){
 			sa_openScores = this.sa_openStages;
-			a_stagesAndScores = S_Levels.a_stagesAndScores;
+			scores = a_stagesAndScores;
 			l_openScores = l_openStages;
 			// Counts are read from S_Config by field name; renaming those fields there breaks this
 			// at runtime.
@@ -139,7 +139,7 @@ public class S_Levels : MonoBehaviour {
 		}
 		else{
 			sa_openScores = this.sa_openLevels;
-			a_stagesAndScores = this.a_levelsAndScores;
+			scores = this.a_levelsAndScores;
 			l_openScores = this.l_openLevels;
 			scoreAmt = (int)configType.GetField("levelAmt").GetValue(null);
 		}
@@ -154,10 +154,10 @@ public class S_Levels : MonoBehaviour {
 						PlayerPrefs.SetInt(S_Config.gameName +"Open"+scoreType+"sScore"+i, 0);
 						PlayerPrefs.SetInt(S_Config.gameName +"Open"+scoreType+"sTime"+i, 0);
 						// Fresh entry is all zeros, so it shows score 0 and time 00:00.
-						a_stagesAndScores[i] = new int[3];
+						scores[i] = new int[3];
 					}
 					else{
-						a_stagesAndScores[i] = new int [] {i, PlayerPrefs.GetInt(S_Config.gameName +"Open"+scoreType+"sScore"+i), PlayerPrefs.GetInt(S_Config.gameName +"Open"+scoreType+"sTime"+i)};
+						scores[i] = new int [] {i, PlayerPrefs.GetInt(S_Config.gameName +"Open"+scoreType+"sScore"+i), PlayerPrefs.GetInt(S_Config.gameName +"Open"+scoreType+"sTime"+i)};
 					}
 		            l_openScores.Add(i);
 				}
@@ -167,10 +167,10 @@ public class S_Levels : MonoBehaviour {
 					if(!PlayerPrefs.HasKey(S_Config.gameName +"Open"+scoreType+"s")){
 						PlayerPrefs.SetInt(S_Config.gameName +"Open"+scoreType+"sScore", 0);
 						PlayerPrefs.SetInt(S_Config.gameName +"Open"+scoreType+"sTime", 0);
-						a_stagesAndScores[i] = new int[3];
+						scores[i] = new int[3];
 					}
 					else{
-						a_stagesAndScores[i] = new int [] {i, PlayerPrefs.GetInt(S_Config.gameName +"Open"+scoreType+"sScore")
+						scores[i] = new int [] {i, PlayerPrefs.GetInt(S_Config.gameName +"Open"+scoreType+"sScore")
 						, PlayerPrefs.GetInt(S_Config.gameName +"Open"+scoreType+"sTime")};
 					}
 		            l_openScores.Add(i);
@@ -308,12 +308,12 @@ public class S_Levels : MonoBehaviour {
 	/// Formats seconds as mm:ss, for example 125 gives "02:05". Minutes are not capped at 59.
 	/// </summary>
 	private string convertToTimeFormat(int seconds){
-	      int minutes = Mathf.CeilToInt(seconds);
+	      int totalSeconds = Mathf.CeilToInt(seconds);
 	
-	      int sec2 = minutes % 60;
+	      int secs = totalSeconds % 60;
 	      
-	      int min = minutes / 60;
-	      return string.Format("{0:00}:{1:00}",min, sec2);
+	      int minutes = totalSeconds / 60;
+	      return string.Format("{0:00}:{1:00}",minutes, secs);
 	}
 
 
