@@ -217,14 +217,13 @@ public class S_GeneralPopUp : MonoBehaviour {
 		
 		btnOptionsViewW = 300*S_Config.scalePercent;
 		
-		Texture2D tempProdImage= defaultProdImg;
 		// The description row splits the layout width: one third for the image and two thirds,
 		// minus 25 pixels, for the text.
 		desImgW = guiLayoutW/3;
-		desImgH= tempProdImage.height*S_Config.scalePercent;
+		desImgH= defaultProdImg.height*S_Config.scalePercent;
 		
 		desW = guiLayoutW/3*2-25;
-		desH = tempProdImage.height*S_Config.scalePercent;
+		desH = defaultProdImg.height*S_Config.scalePercent;
 		
 		imgBtnBack = StylePopBtnBack.normal.background;
 		imgBtnBackW = imgBtnBack.width*S_Config.scalePercent;
@@ -246,7 +245,7 @@ public class S_GeneralPopUp : MonoBehaviour {
 	
 	bool checkBtnNextActive()
 	{
-		print ("INSIDE CHECK "+(bool)(PlayerPrefs.GetString(S_Config.gameName+id)==string.Empty));
+		print ("INSIDE CHECK "+(PlayerPrefs.GetString(S_Config.gameName+id)==string.Empty));
 		
 		if(PlayerPrefs.GetString(S_Config.gameName+id) == string.Empty)
 		{

@@ -162,12 +162,10 @@ public class S_InAppPopUp : MonoBehaviour {
 		
 		StylePopUpDescription.font = StylePopBtnPurchasePrice.font = currentDesFont;
 		
-		Vector2 tempContentOffset = new Vector2(62 * S_Config.scalePercent, 15 * S_Config.scalePercent);
-		StylePopBtnsProducts.contentOffset = tempContentOffset;
+		StylePopBtnsProducts.contentOffset = new Vector2(62 * S_Config.scalePercent, 15 * S_Config.scalePercent);
 		StylePopBtnsProducts.fixedWidth = 580 * S_Config.scalePercent;
 		
-		Vector2 priceContentOffset = new Vector2(0, 30 * S_Config.scalePercent);
-		StylePopBtnPurchasePrice.contentOffset = priceContentOffset;
+		StylePopBtnPurchasePrice.contentOffset = new Vector2(0, 30 * S_Config.scalePercent);
 		
 		// Layout is worked out against a 2048x1536 reference and scaled down, e.g. scalePercent
 		// 0.5 gives boxW 1024 and boxH 768.

@@ -30,7 +30,7 @@ public class S_Main : MonoBehaviour {
 		bgImgW = mainBGImg.width;
 		// Times 100 then 0.01 cancel out, so this is just screen width over image width, for
 		// example 480/960 = 0.5.
-		wPerc = (((float)Screen.width / bgImgW) * 100) * 0.01f;
+		wPerc = ((Screen.width / bgImgW) * 100) * 0.01f;
 		bgImgW *= wPerc;
 		bgImgH = mainBGImg.height * wPerc;
 		bgImgX = Screen.width * 0.5f - bgImgW * 0.5f;
