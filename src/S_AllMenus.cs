@@ -660,7 +660,7 @@ public class S_AllMenus : MonoBehaviour
 				}
 			}
 		}
-		else if (!TestInsideScrollDimensions())
+		else if (!TestOutsideScrollDimensions())
 		{
 			Touch touch = Input.touches[0];
 			if (touch.phase == TouchPhase.Began)
@@ -701,7 +701,7 @@ public class S_AllMenus : MonoBehaviour
 		return string.Format("{0:00}:{1:00}", minutes, secs);
 	}
 
-	private bool TestInsideScrollDimensions()
+	private bool TestOutsideScrollDimensions()
 	{
 		Vector2 pos = Input.touches[0].position;
 		if (pos.x > beginAreaX && pos.x < beginAreaX + scrollW && Screen.height - pos.y > beginAreaY && Screen.height - pos.y < beginAreaY + scrollH)

@@ -266,7 +266,7 @@ public class S_GeneralPopUp : MonoBehaviour {
 		if (Input.touchCount == 1) {
 			// The helper returns true when the touch is outside the scroll area, so those touches
 			// neither select nor scroll.
-			if (TestInsideScrollDimensions()) return;
+			if (TestOutsideScrollDimensions()) return;
 			
 			Touch touch = Input.touches[0];
 			switch (touch.phase) {
@@ -551,7 +551,7 @@ public class S_GeneralPopUp : MonoBehaviour {
 	
 	//checks if the touch isn't in the area of the scrollview
 	//prevents weird scrolling of different lists
-	bool TestInsideScrollDimensions () {
+	bool TestOutsideScrollDimensions () {
 		Touch touch = Input.touches[0];
 		Vector2 touchPos = touch.position;
 		

@@ -262,7 +262,7 @@ public class S_InAppPopUp : MonoBehaviour {
 		
 		// True means the touch lies outside the list area, so such touches neither select nor
 		// scroll.
-		if (TestInsideScrollDimensions()) return;
+		if (TestOutsideScrollDimensions()) return;
 		
 		Touch t = Input.touches[0];
 		
@@ -506,7 +506,7 @@ public class S_InAppPopUp : MonoBehaviour {
 		b_showLoadingWindow = false;
 	}
 	
-	bool TestInsideScrollDimensions() {
+	bool TestOutsideScrollDimensions() {
 		Touch t = Input.touches[0];
 		Vector2 touchPos = t.position;
 		// Returns false only when the touch falls strictly inside the list rectangle; points on

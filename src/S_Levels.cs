@@ -319,7 +319,7 @@ public class S_Levels : MonoBehaviour {
 
 
 	// Scroll methods ************************************************
-	bool TestInsideScrollDimensions() 
+	bool TestOutsideScrollDimensions() 
 	{
        Touch t = Input.touches[0]; 
        Vector2 pos = t.position;
