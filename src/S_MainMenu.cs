@@ -99,7 +99,7 @@ public class S_MainMenu : MonoBehaviour {
 	
 	// WINDOWS
 	//----------
-	bool b_win0 = false;
+	bool b_showSettingsWindow = false;
 	bool b_showResetWindow = false;
 	
 	Rect windowRect0;
@@ -298,7 +298,7 @@ public class S_MainMenu : MonoBehaviour {
 									// Opening settings turns the main buttons into inactive boxes.
 									// Every path that closes the window sets b_btnsActive back to
 									// true.
-									b_win0 = true;
+									b_showSettingsWindow = true;
 									b_btnsActive = false;
 								}
 							}
@@ -341,7 +341,7 @@ public class S_MainMenu : MonoBehaviour {
 		
 		// The settings window is only drawn while the main page is shown. The full-screen empty
 		// box behind it acts as a backdrop.
-		if(b_win0 == true)
+		if(b_showSettingsWindow == true)
 		{		
 			GUI.Box(new Rect(0, 0, Screen.width, Screen.height), string.Empty);
 			
@@ -363,7 +363,7 @@ public class S_MainMenu : MonoBehaviour {
 			// Closing clears the reset prompt too, so it is not still open the next time the
 			// window opens.
 			b_showResetWindow = false;
-			b_win0 = false;
+			b_showSettingsWindow = false;
 			b_btnsActive = true;
 		}
 		
@@ -482,7 +482,7 @@ public class S_MainMenu : MonoBehaviour {
 						// that, the scene at build index 1 is loaded.
 						PlayerPrefs.DeleteAll();
 						b_showResetWindow = false;
-						b_win0 = false;
+						b_showSettingsWindow = false;
 						b_btnsActive = true;
 						Application.LoadLevel(1);
 					}
